@@ -1,0 +1,23 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Represents user gender.
+    /// </summary>
+    public enum Gender
+    {
+        /// <summary>
+        /// Unknown user gender.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// Male user gender.
+        /// </summary>
+        Male,
+
+        /// <summary>
+        /// Female user gender.
+        /// </summary>
+        Female
+    }
+}
