@@ -67,6 +67,7 @@ public class GameManager : MonoBehaviour
         if (IsFirstOpenGameForLogo == true)
         {
             Loading.SetActive(true);
+            StartCoroutine(AllCorontine("CloseLoading"));
             IsFirstOpenGameForLogo = false;
         }
         else

@@ -110,6 +110,8 @@ public class GameOverManager : MonoBehaviour {
         // first frame.
         ManagerFullUnlockPlayer();
         CheckAds();
+        // Each finished run adds its platforms once, for the average that GoogleAnal logs on quit.
+        GoogleAnal.CountPlatformsGame += playerController.NumberPlatform;
         Init ();
     }
 

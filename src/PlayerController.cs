@@ -503,9 +503,9 @@ public class PlayerController : MonoBehaviour
                     RightPlatform = null;
                     NumberPlatform++;
 
-                    // For mission 0 the saved jump total grows only while the mission is
-                    // incomplete. For missions 1 to 3 it grows on every landing.
-                    if ((GlobalData.MissionComplite == 0 && GlobalData.CurrentMission == 0) || (GlobalData.CurrentMission == 1 || GlobalData.CurrentMission == 2 || GlobalData.CurrentMission == 3))
+                    // For missions 0 to 3 the saved jump total grows only while the mission is
+                    // incomplete.
+                    if (GlobalData.MissionComplite == 0 && GlobalData.CurrentMission <= 3)
                     {
                         GlobalData.NumberPlatform++;
                     }
@@ -580,7 +580,7 @@ public class PlayerController : MonoBehaviour
                     RightPlatform = null;
                     NumberPlatform++;
 
-                    if ((GlobalData.MissionComplite == 0 && GlobalData.CurrentMission == 0) || (GlobalData.CurrentMission == 1 || GlobalData.CurrentMission == 2 || GlobalData.CurrentMission == 3))
+                    if (GlobalData.MissionComplite == 0 && GlobalData.CurrentMission <= 3)
                     {
                         GlobalData.NumberPlatform++;
                     }
@@ -639,10 +639,6 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-
-        // This adds the current count on every call that passes the guards, and that includes each
-        // idle frame from Update.
-        GoogleAnal.CountPlatformsGame += NumberPlatform;
 
         PlatformManager pm = platform.GetComponent<PlatformManager>();
         switch (pm.TypePlatform)
