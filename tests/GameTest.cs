@@ -28,7 +28,7 @@ public abstract class GameTest
         {
             first.Key.SetValue(null, first.Value is Array a ? a.Clone() : first.Value);
         }
-        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "game-tests-playerprefs-" + Environment.ProcessId + ".txt"));
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         Program.Boot();
