@@ -117,7 +117,7 @@ public static class Program
                 if (shown)
                 {
                     object value = f != null ? f.GetValue(c) : p.GetValue(c);
-                    text += " " + m.Name + "=" + (value is UnityEngine.Object o ? (o ? o.name : "null") : value is Array a ? a.Length + " items" : value);
+                    text += " " + m.Name + "=" + (value is UnityEngine.Object o ? (!o ? "null" : o.name == "" ? o.GetType().Name : o.name) : value is Array a ? a.Length + " items" : value);
                 }
             }
         }
