@@ -89,7 +89,7 @@ public static class Program
             output.WriteLine("no active object " + name);
             return;
         }
-        output.WriteLine(name + " at " + (Vector2)go.transform.position + " scale " + (Vector2)go.transform.localScale + State(go));
+        output.WriteLine(name + " at " + (Vector2)go.transform.position + " scale " + (Vector2)go.transform.localScale + " rotation " + go.transform.rotation.z + State(go));
         for (int i = 0; i < go.transform.childCount; i++)
         {
             GameObject child = go.transform.GetChild(i).gameObject;
