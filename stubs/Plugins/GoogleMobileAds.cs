@@ -52,18 +52,21 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    /// <summary>A full-screen ad: filled at once on request, used up when shown.</summary>
+    public abstract class FullScreenAd
     {
         readonly string adUnitId;
+        readonly string kind;
         bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId)
+        protected FullScreenAd(string adUnitId, string kind)
         {
             this.adUnitId = adUnitId;
+            this.kind = kind;
         }
 
         public void LoadAd(AdRequest request)
@@ -80,45 +83,35 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             loaded = false;
-            Console.WriteLine("ads: interstitial shown " + adUnitId);
+            Console.WriteLine("ads: " + kind + " shown " + adUnitId);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
+            Watched();
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void Watched()
+        {
         }
     }
 
-    public class RewardedAd
+    public class InterstitialAd : FullScreenAd
     {
-        readonly string adUnitId;
-        bool loaded;
+        public InterstitialAd(string adUnitId) : base(adUnitId, "interstitial")
+        {
+        }
+    }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdOpening;
+    public class RewardedAd : FullScreenAd
+    {
         public event EventHandler<Reward> OnUserEarnedReward;
-        public event EventHandler<EventArgs> OnAdClosed;
 
-        public RewardedAd(string adUnitId)
+        public RewardedAd(string adUnitId) : base(adUnitId, "rewarded video")
         {
-            this.adUnitId = adUnitId;
         }
 
-        public void LoadAd(AdRequest request)
+        protected override void Watched()
         {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            loaded = false;
-            Console.WriteLine("ads: rewarded video shown " + adUnitId);
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnUserEarnedReward?.Invoke(this, new Reward { Type = "coins", Amount = 20 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
