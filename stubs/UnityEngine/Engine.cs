@@ -16,8 +16,8 @@ namespace UnityEngine
         static readonly List<(Object target, double due)> doomed = new List<(Object, double)>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static bool building;
-        internal static double now;
-        internal static int frame;
+        static double now;
+        static int frame;
 
         /// <summary>Clears every object and all engine state, as a fresh start of the player.</summary>
         public static void Reset()
@@ -369,16 +369,10 @@ namespace UnityEngine
         {
             get { return 1f / 60f; }
         }
-
-        public static float time
-        {
-            get { return (float)Engine.now; }
-        }
     }
 
     public enum KeyCode
     {
-        None,
         D,
         LeftArrow,
         RightArrow
