@@ -144,6 +144,13 @@ public class RuleTests : GameTest
             {
                 Assert.Equal(-1 + 2 * row, r.GetChild(i).position.y, 3);
                 Assert.Equal(2.5f, i == 0 ? 2.5f : r.GetChild(i).position.x - r.GetChild(i - 1).position.x, 3);
+                // Passive types 4 and 5 take the set's two passive sprites; type 6 has none.
+                int type = r.GetChild(i).GetComponent<PlatformManager>().TypePlatform;
+                if (type >= 4)
+                {
+                    Sprite sprite = r.GetChild(i).GetComponent<SpriteRenderer>().sprite;
+                    Assert.Equal(type == 6 ? null : "PosivePlatform" + (type - 3) + "_" + Find<LevelGenerator>().numberSpritePlatform, sprite?.name);
+                }
             }
         }
         // Row 0: no type 1 to 3 anywhere, and no passive type after the first platform (the roll
@@ -223,6 +230,7 @@ public class RuleTests : GameTest
     [InlineData(1, 9, 0, "MissionEats", 0)]
     [InlineData(2, 0, 0, "NumberPlatform", 1)]
     [InlineData(2, 4, 0, "NumberPlatform", 0)]
+    [InlineData(2, 2, 1, "NumberPlatform", 0)] // jump missions count nothing during their cooldown
     public void PickupsAndTheCurrentMissionsCounter(int pickup, int mission, int complete, string counter, int expected)
     {
         PlayerPrefs.SetInt("IsFirstOpen", 1);
@@ -248,6 +256,21 @@ public class RuleTests : GameTest
                 break;
         }
         Assert.Equal(expected, (int)typeof(GlobalData).GetField(counter).GetValue(null));
+    }
+
+    [Fact]
+    public void LoadingScreenClosesAfterSixSecondsWhenNoBannerArrives()
+    {
+        SceneManager.Register("Game", () =>
+        {
+            Scenes.BuildGame();
+            GameObject.Find("Admob_Runner").SetActive(false);
+        });
+        Play();
+        Do("wait 7");
+        Assert.NotNull(GameObject.Find("Loading"));
+        Do("wait 1.5");
+        Assert.Null(GameObject.Find("Loading"));
     }
 
     [Fact]
