@@ -50,6 +50,18 @@ public static class Scenes
         return Engine.Prefab(Make(name, null, components));
     }
 
+    static GameObject gav4;
+
+    /// <summary>The analytics tracker's prefab, one for both scenes; made in a build, so it never wakes.</summary>
+    static GoogleAnalyticsV4 Gav4()
+    {
+        if (gav4 == null)
+        {
+            gav4 = Prefab("Gav4", typeof(GoogleAnalyticsV4));
+        }
+        return gav4.GetComponent<GoogleAnalyticsV4>();
+    }
+
     public static void BuildMain()
     {
         MainManager main = Add<MainManager>("MainManager");
@@ -75,6 +87,7 @@ public static class Scenes
         ads.sprite = new[] { Add<Image>("sprite0"), Add<Image>("sprite1") };
 
         Add<OneSignal_Runner>("OneSignal_Runner")._appId = "onesignal-app-id-placeholder";
+        Add<GoogleAnal>("GoogleAnal").Gav4 = Gav4();
     }
 
     public static void BuildGame()
@@ -127,8 +140,8 @@ public static class Scenes
         gm.BestScore = Add<Text>("BestScore");
         gm.Score = Add<Text>("Score");
         gm.RoundCoinTitle = Add<Text>("RoundCoinTitle");
-        gm.Gav4 = Prefab("Gav4", typeof(GoogleAnalyticsV4), typeof(GoogleAnal));
-        gm.Gav4.GetComponent<GoogleAnal>().Gav4 = gm.Gav4.GetComponent<GoogleAnalyticsV4>();
+        gm.Gav4 = Gav4().gameObject;
+        Add<GoogleAnal>("GoogleAnal").Gav4 = Gav4();
 
         GameObject messageObj = Make("MessageObj", null, typeof(Animator));
         GameObject player = Make("Player", null, typeof(Animator), typeof(PlayerController), typeof(BoxCollider2D));

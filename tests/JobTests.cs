@@ -400,12 +400,16 @@ public class JobTests : GameTest
     {
         GlobalData.IsRealFirstCloud = 1;
         string log = Logged(() => Play());
+        Assert.Contains("analytics: screen Main", log);
         Assert.Contains("analytics: screen Game", log);
         Assert.Contains("analytics: event Statistics / Players / 0 / 1", log);
+        GoogleAnalyticsV4 tracker = Find<GoogleAnalyticsV4>();
         Hop("RightArrow", Plain);
         Hop("LeftArrow", Plain);
         Do("wait 12", "click Admob_Runner.ShowRewardedVideo");
         Assert.Contains("analytics: screen Game", Logged(() => Do("click GameManager.Button Restart", "wait 2")));
+        Assert.Contains("analytics: screen Main", Logged(() => Do("click GameManager.Button MainMenu", "wait 2")));
+        Assert.Same(tracker, Find<GoogleAnalyticsV4>());
         log = Logged(() => Do("quit"));
         Assert.Contains("Statistics / Average value platforms / 1 / 1", log);
         Assert.Contains("Statistics / Max platforms / 2 / 1", log);

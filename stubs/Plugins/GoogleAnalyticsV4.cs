@@ -1,9 +1,14 @@
-// Stand-in for the Google Analytics v4 plug-in: each hit is printed as one "analytics:" line.
+// Stand-in for the Google Analytics v4 plug-in: each hit is printed as one "analytics:" line; its object lasts the app run.
 using System;
 using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     public void LogScreen(string title)
     {
         Console.WriteLine("analytics: screen " + title);
