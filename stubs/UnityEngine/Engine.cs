@@ -281,7 +281,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             bool wasBuilding = building;
             building = true;
-            GameObject copy = CopyTree(source, map);
+            GameObject copy = CopyTree(source, null, map);
             foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
             {
                 CopyFields(pair.Key, pair.Value, map);
@@ -296,9 +296,9 @@ namespace UnityEngine
             return map[original];
         }
 
-        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject(source.name + "(Clone)");
+            GameObject copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
             map[source] = copy;
             copy.tag = source.tag;
             copy.layer = source.layer;
@@ -308,6 +308,7 @@ namespace UnityEngine
             {
                 copy.components[0] = to = new RectTransform { gameObject = copy };
             }
+            to.SetParent(parent);
             to.localPosition = from.localPosition;
             to.localScale = from.localScale;
             to.angle = from.angle;
@@ -318,12 +319,7 @@ namespace UnityEngine
             }
             foreach (Transform child in from.children)
             {
-                GameObject childCopy = CopyTree(child.gameObject, map);
-                childCopy.name = child.gameObject.name;
-                childCopy.transform.SetParent(to);
-                childCopy.transform.localPosition = child.localPosition;
-                childCopy.transform.localScale = child.localScale;
-                childCopy.transform.angle = child.angle;
+                CopyTree(child.gameObject, to, map);
             }
             return copy;
         }
