@@ -106,9 +106,10 @@ public class GameOverManager : MonoBehaviour {
 
     void Start()
     {
-        // Runs before Init so that Update's FullOpenedPlayer test sees a filled list from the
-        // first frame.
+        // Runs before Init, and FullOpenedPlayer is set from the list at once, so that Init hides
+        // the unlock counter on the first screen when every character is open.
         ManagerFullUnlockPlayer();
+        GlobalData.FullOpenedPlayer = ArrayOpenedPlayers.Count == 0;
         CheckAds();
         // Each finished run adds its platforms once, for the average that GoogleAnal logs on quit.
         GoogleAnal.CountPlatformsGame += playerController.NumberPlatform;

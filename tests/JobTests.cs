@@ -334,6 +334,19 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void Job15_NoEggCounterOnTheFirstScreenWhenEveryCharacterIsOpen()
+    {
+        GlobalData.Coin = 200;
+        for (int i = 0; i < 15; i++)
+        {
+            GlobalData.OpenedPlayer[i] = 1;
+        }
+        Play();
+        Die();
+        Assert.Null(GameObject.Find("CountCharater"));
+    }
+
+    [Fact]
     public void Job16_BonusLevelAfterMission()
     {
         PlayerPrefs.SetInt("NumberPlatform", 99);
