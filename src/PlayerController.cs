@@ -96,7 +96,8 @@ public class PlayerController : MonoBehaviour
             transform.position = Vector2.Lerp(transform.position, StatePlatform.transform.position, Time.deltaTime * 35f);
         }
         // This runs every frame, not only on landing, so a platform that turns inactive under a
-        // standing player still ends the run. During a hop InvisiblePlayer makes it a no-op.
+        // standing player still ends the run. During a hop InvisiblePlayer, and after the death
+        // IsDeath, make it a no-op.
         OnCheckPlatform(StatePlatform);
     }
 
@@ -635,7 +636,7 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        if (InvisiblePlayer)
+        if (InvisiblePlayer || IsDeath)
         {
             return;
         }
@@ -649,6 +650,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathSpike");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
             case 1: //используемая класика
@@ -658,6 +660,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathCloud");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
             case 2: //мигающий
@@ -666,6 +669,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathCloud");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
             case 3: //поиграть по горизонтали
@@ -674,6 +678,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathCloud");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
             case 4: //поиграть по вертикали
@@ -682,6 +687,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathCloud");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
             case 5: //обычная, но destroy
@@ -690,6 +696,7 @@ public class PlayerController : MonoBehaviour
                 Instantiate(DestroyPlatformEffect[1], platform.transform.position, Quaternion.identity);
                 Destroy(platform);
                 SaveMission();
+                IsDeath = true;
                 break;
             case 6: //земля
                 if (!pm.IsActive)
@@ -697,6 +704,7 @@ public class PlayerController : MonoBehaviour
                     anim.Play("PlayerDeathSpike");
                     gm.GameOver();
                     SaveMission();
+                    IsDeath = true;
                 }
                 break;
         }

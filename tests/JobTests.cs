@@ -212,6 +212,11 @@ public class JobTests : GameTest
         Do("wait 1");
         Assert.Equal("one1", GameObject.Find("DestroyPlatformEffect0(Clone)").transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
         Assert.NotNull(GameObject.Find("GameOverWindow"));
+        // Dead, the player no longer follows the platform it stands on.
+        Vector2 at = Pc.transform.position;
+        Row(Pc.NumberPlatform - 1).OrderBy(p => Vector2.Distance(p.transform.position, at)).First().transform.Translate(new Vector3(1, 0, 0));
+        Do("wait 0.5");
+        Assert.Equal(at.x, Pc.transform.position.x, 3);
     }
 
     [Fact]
