@@ -42,7 +42,8 @@ public class DateMissionManager : MonoBehaviour
         {
             // Minute plus offset is not wrapped, so at 58 minutes the target becomes 63;
             // CloudCheckTime then compares it within the same hour, where the current minute never
-            // reaches 63, until the hour changes and the hour check grants the ticket.
+            // reaches 63, and in the next hour compares hours and minutes together, so the ticket
+            // comes at minute 3.
             GlobalData.CurrentFreePinataMinute = DateTime.Now.Minute + 5;
             GlobalData.CurrentFreePinataHour = DateTime.Now.Hour;
             GlobalData.CurrentFreePinataDay = DateTime.Now.Day;
@@ -145,7 +146,7 @@ public class DateMissionManager : MonoBehaviour
                 }
             }
 
-            else if (GlobalData.CurrentFreePinataHour < Hour)
+            else if (GlobalData.CurrentFreePinataHour * 60 + GlobalData.CurrentFreePinataMinute <= Hour * 60 + Minute)
             {
                 if (GlobalData.PinataTickets == 0)
                 {
@@ -156,7 +157,7 @@ public class DateMissionManager : MonoBehaviour
             else
                 if (GlobalData.CountOpenCloud <= 1)
             {
-                CloudText.text = "Open cloud: " + (GlobalData.CurrentFreePinataHour - Hour) + ":" + (GlobalData.CurrentFreePinataMinute - Minute - 1).ToString("00") + ":" + (60 - Second).ToString("00");
+                CloudText.text = "Open cloud: " + (GlobalData.CurrentFreePinataHour - Hour + (GlobalData.CurrentFreePinataMinute - Minute - 1) / 60) + ":" + ((GlobalData.CurrentFreePinataMinute - Minute - 1) % 60).ToString("00") + ":" + (60 - Second).ToString("00");
             }
             else
                 CloudText.text = "Open cloud: " + (GlobalData.CurrentFreePinataHour - Hour - 1) + ":" + (60 - Minute).ToString("00") + ":" + (60 - Second).ToString("00");

@@ -31,12 +31,13 @@ public class MissionManager : MonoBehaviour
         //Время на выполнения задания или нового
         if (GlobalData.MissionComplite==1& ShowTimer)
         {
-            // Missions 0 and 1 wait only minutes, so the remaining minutes are taken directly.
+            // Missions 0 and 1 wait only minutes, so the remaining minutes are taken directly, and a
+            // stored minute past 59 carries its whole hours over.
             // Later missions wait hours, so the minutes shown are 60 minus the current minute. The
             // seconds always count down as 60 minus the current second, so at second 0 they show
             // "60".
             if (GlobalData.CurrentMission <= 1)
-                TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour- DateTime.Now.Hour).ToString ("0")+ ":" +(GlobalData.CurrentMissionMinute- DateTime.Now.Minute).ToString("00")+":" + (60 -DateTime.Now.Second).ToString("00");
+                TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour- DateTime.Now.Hour + (GlobalData.CurrentMissionMinute- DateTime.Now.Minute) / 60).ToString ("0")+ ":" +((GlobalData.CurrentMissionMinute- DateTime.Now.Minute) % 60).ToString("00")+":" + (60 -DateTime.Now.Second).ToString("00");
             else
                 TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour-DateTime.Now.Hour).ToString("0") + ":" + (60 -DateTime.Now.Minute).ToString("00") + ":" + (60-DateTime.Now.Second).ToString("00");
         }
@@ -106,8 +107,8 @@ public class MissionManager : MonoBehaviour
     {
         if (GlobalData.CurrentMission == 0)
         {
-            // Because the minute can go past 59, a stored hour that equals the current hour can
-            // keep the next mission closed until the hour changes.
+            // The minute can go past 59, so a later hour is compared in hours and minutes together:
+            // minute 63 of hour 10 opens the next mission at 11:03.
             GlobalData.CurrentMissionMinute = DateTime.Now.Minute + 5;
             GlobalData.CurrentMissionHour = DateTime.Now.Hour;
             GlobalData.CurrentMissionDay = DateTime.Now.Day;
@@ -177,7 +178,7 @@ public class MissionManager : MonoBehaviour
 
             }
             else
-                if (GlobalData.CurrentMissionHour < DateTime.Now.Hour)
+                if (GlobalData.CurrentMissionHour * 60 + GlobalData.CurrentMissionMinute <= DateTime.Now.Hour * 60 + DateTime.Now.Minute)
             {
                 GlobalData.MissionComplite = 0;
                 GlobalData.CurrentMission += 1;
@@ -186,7 +187,7 @@ public class MissionManager : MonoBehaviour
             }
             else
                if (GlobalData.CurrentMission <= 1)
-                TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour - DateTime.Now.Hour).ToString("0") + ":" + (GlobalData.CurrentMissionMinute - DateTime.Now.Minute).ToString("00") + ":" + (60 - DateTime.Now.Second).ToString("00");
+                TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour - DateTime.Now.Hour + (GlobalData.CurrentMissionMinute - DateTime.Now.Minute) / 60).ToString("0") + ":" + ((GlobalData.CurrentMissionMinute - DateTime.Now.Minute) % 60).ToString("00") + ":" + (60 - DateTime.Now.Second).ToString("00");
             else
                 TimeTitle = "New mission: " + (GlobalData.CurrentMissionHour - DateTime.Now.Hour).ToString("0") + ":" + (60 - DateTime.Now.Minute).ToString("00") + ":" + (60 - DateTime.Now.Second).ToString("00");
         else
