@@ -244,6 +244,7 @@ public class MissionManager : MonoBehaviour
     }
     IEnumerator CloseMessage()
     {
+        MessageObj.SetActive(true);
         MessageObj.GetComponent<Animator>().Play("MessageOpen");
         MessageObj.GetComponentInChildren<Text>().text = "Mission Complite";
         yield return new WaitForSeconds(2f);
