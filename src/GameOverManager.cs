@@ -106,10 +106,9 @@ public class GameOverManager : MonoBehaviour {
 
     void Start()
     {
-        // Runs before Init, and FullOpenedPlayer is set from the list at once, so that Init hides
-        // the unlock counter on the first screen when every character is open.
+        // Runs before Init, which reads the FullOpenedPlayer that this sets, so the first screen
+        // hides the unlock counter when every character is open.
         ManagerFullUnlockPlayer();
-        GlobalData.FullOpenedPlayer = ArrayOpenedPlayers.Count == 0;
         CheckAds();
         // Each finished run adds its platforms once, for the average that GoogleAnal logs on quit.
         GoogleAnal.CountPlatformsGame += playerController.NumberPlatform;
@@ -288,6 +287,7 @@ public class GameOverManager : MonoBehaviour {
                 ArrayOpenedPlayers.Add (i);
             }
         }
+        GlobalData.FullOpenedPlayer = ArrayOpenedPlayers.Count == 0;
     }
 
     //Двигаем яйца
