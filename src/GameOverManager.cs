@@ -243,10 +243,10 @@ public class GameOverManager : MonoBehaviour {
         // The sixth tap cracks the egg; the counter then resets for the next purchase.
         if (CountClick > 5) {
             // A z of -9.5 sets the burst's depth against the new-character panel.
-            GameObject boomStar = Instantiate (particalOpen, new Vector3 (newCharaterObj.gameObject.transform.position.x, newCharaterObj.gameObject.transform.position.y, -9.5f), Quaternion.identity) as GameObject;
+            GameObject boomStar = Instantiate (particalOpen, new Vector3 (newCharaterObj.transform.position.x, newCharaterObj.transform.position.y, -9.5f), Quaternion.identity);
             boomStar.transform.SetParent (newCharaterObj.transform.parent);
             boomStar.transform.localScale = Vector3.one;
-            GameObject boom = Instantiate (BoomEffect, newCharaterObj.transform.position, Quaternion.identity) as GameObject;
+            GameObject boom = Instantiate (BoomEffect, newCharaterObj.transform.position, Quaternion.identity);
             boom.transform.SetParent (newCharaterObj.transform);
             boom.transform.localScale = Vector2.one;
             egg.SetActive (false);

@@ -143,7 +143,7 @@ public class LevelGenerator : MonoBehaviour {
                         if (rand1 == 5 && CountPlatforms != 0 && BG.sprite.name == "BG-20") {
                             pack.GetComponent<SpriteRenderer> ().sprite = Lm.ActivePlatform1 [numberSpritePlatform];
                             pack.GetComponent<PlatformManager> ().TypePlatform = 3;
-                            GameObject hole = Instantiate (Trip, pack.transform.position, Quaternion.identity) as GameObject;
+                            GameObject hole = Instantiate (Trip, pack.transform.position, Quaternion.identity);
                             hole.transform.SetParent (pack.transform);
                             hole.transform.localScale = new Vector2 (1.7f,1.7f);
                             break;
@@ -156,26 +156,26 @@ public class LevelGenerator : MonoBehaviour {
                             // with a 1 in 500 chance.
                             if (rand1 >= 30 && rand1 <= 31) {
                                 pack.GetComponent<PlatformManager>().Coin = true;
-                                GameObject coin = Instantiate (OtherObj [0], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity) as GameObject;
+                                GameObject coin = Instantiate (OtherObj [0], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity);
                                 coin.transform.SetParent(pack.transform);
                             }
                             else if (rand1 >= 40 && rand1 <= 50) {
                                 pack.GetComponent<PlatformManager>().Health = true;
                                 int rand3 = Random.Range (0, EatSprite.Length);
-                                GameObject health = Instantiate (OtherObj [1], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity) as GameObject;
+                                GameObject health = Instantiate (OtherObj [1], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity);
                                 health.GetComponent<SpriteRenderer>().sprite = EatSprite[rand3];
                                 health.transform.localScale = new Vector2 (0.6f, 0.6f);
                                 health.transform.SetParent(pack.transform);
                             }
                             else if (rand2 == 250) {
                                 pack.GetComponent<PlatformManager> ().Cloud = true;
-                                GameObject Cloud = Instantiate (OtherObj [2], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity) as GameObject;
+                                GameObject Cloud = Instantiate (OtherObj [2], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity);
                                 Cloud.transform.localScale = new Vector2 (0.5f, 0.5f);
                                 Cloud.transform.SetParent (pack.transform);
                             }
                         } else {
                             pack.GetComponent<PlatformManager>().Coin = true;
-                            GameObject coin = Instantiate (OtherObj [0], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity) as GameObject;
+                            GameObject coin = Instantiate (OtherObj [0], new Vector2 (pack.transform.position.x, pack.transform.position.y + 0.7f), Quaternion.identity);
                             coin.transform.SetParent(pack.transform);
                         }
                         pack.GetComponent<SpriteRenderer> ().sprite = Lm.ActivePlatform1 [numberSpritePlatform];
