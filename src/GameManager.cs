@@ -51,8 +51,7 @@ public class GameManager : MonoBehaviour
         // across scene reloads.
         if (Gav4Instance == null)
         {
-            GameObject Temp = Instantiate(Gav4);
-            Gav4Instance = Temp;
+            Gav4Instance = Instantiate(Gav4);
         }
         GlobalData.IsPause = false;
         // Level 14 flips the camera upside down.

@@ -85,11 +85,9 @@ public class ObstracleManager : MonoBehaviour
     {
         // Both probes use a 0.1-unit radius around the pivot, so contact means the pivot is nearly
         // touching.
-        Collider2D thisIsPlatform = Physics2D.OverlapCircle(transform.position, 0.1f, WatsIsPlatform);
-        IsPlatform = thisIsPlatform;
+        IsPlatform = Physics2D.OverlapCircle(transform.position, 0.1f, WatsIsPlatform);
 
-        Collider2D thisIsPlayer = Physics2D.OverlapCircle(transform.position, 0.1f, WatsIsPlayer);
-        IsPlayer = thisIsPlayer;
+        IsPlayer = Physics2D.OverlapCircle(transform.position, 0.1f, WatsIsPlayer);
 
         // Touching the player deals damage once and removes the obstacle, so it cannot hit again.
         if (IsPlayer)

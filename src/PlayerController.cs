@@ -481,7 +481,6 @@ public class PlayerController : MonoBehaviour
                 // Resets the rotation that RotateAround applies, so only the position follows the
                 // arc and the sprite stays upright.
                 MyTransform.rotation = Quaternion.identity;
-                float nn = Vector2.Distance(MyTransform.position, LeftPlatform.transform.position);
                 TimerEndMove -= Time.deltaTime;
                 if (TimerEndMove <= 0)
                 {
@@ -563,7 +562,6 @@ public class PlayerController : MonoBehaviour
                 MyTransform.RotateAround(new Vector2(RightPlatform.transform.position.x - (c / 2), RightPlatform.transform.position.y),
                     new Vector3(0, 0, 1), -Time.deltaTime * 1600);
                 MyTransform.rotation = Quaternion.identity;
-                float nn = Vector2.Distance(MyTransform.position, RightPlatform.transform.position);
                 TimerEndMove -= Time.deltaTime;
                 if (TimerEndMove <= 0)
                 {
