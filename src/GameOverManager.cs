@@ -94,7 +94,7 @@ public class GameOverManager : MonoBehaviour {
     int CountClick = 0;
     int newLevelGame = 0;
     
-    List<int> ArrayOpenedPlayers = new List<int> ();
+    List<int> LockedPlayers = new List<int> ();
 
     /// <summary>
     /// Static so the count carries over between game-over screens; every fourth screen shows an
@@ -124,7 +124,7 @@ public class GameOverManager : MonoBehaviour {
         SunShineNewCharaters.Rotate ( 0, 0, 1);
         // True once indices 0 to 14 are all unlocked; Init reads this value to hide the unlock
         // counter.
-        GlobalData.FullOpenedPlayer = ArrayOpenedPlayers.Count == 0;
+        GlobalData.FullOpenedPlayer = LockedPlayers.Count == 0;
     }
 
     void CheckAds ()
@@ -281,13 +281,13 @@ public class GameOverManager : MonoBehaviour {
 
     //менеджерим наличие разблокированного игрока
     void ManagerFullUnlockPlayer () {
-        ArrayOpenedPlayers.Clear ();
+        LockedPlayers.Clear ();
         for (int i = 0; i < GlobalData.OpenedPlayer.Length; i++) {
             if (GlobalData.OpenedPlayer [i] == 0 && i < 15) {
-                ArrayOpenedPlayers.Add (i);
+                LockedPlayers.Add (i);
             }
         }
-        GlobalData.FullOpenedPlayer = ArrayOpenedPlayers.Count == 0;
+        GlobalData.FullOpenedPlayer = LockedPlayers.Count == 0;
     }
 
     //Двигаем яйца

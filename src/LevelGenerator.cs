@@ -106,8 +106,8 @@ public class LevelGenerator : MonoBehaviour {
                 case 0:
                     rand1 = Random.Range (0, 3);
                     pack.GetComponent<PlatformManager> ().TypePlatform = rand1 + 4;
-                    // 3 + 1 + rand1 equals TypePlatform, 4 to 6; type 6 has no sprite.
-                    switch (3 + 1 + rand1) {
+                    // rand1 + 4 equals TypePlatform, 4 to 6; type 6 has no sprite.
+                    switch (rand1 + 4) {
                         case 4: pack.GetComponent<SpriteRenderer> ().sprite = Lm.PosivePlatform1 [numberSpritePlatform];  break;
                         case 5: pack.GetComponent<SpriteRenderer> ().sprite = Lm.PosivePlatform2 [numberSpritePlatform];  break;
                         case 6: pack.GetComponent<SpriteRenderer> ().sprite = null;  break;

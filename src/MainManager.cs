@@ -212,9 +212,9 @@ public class MainManager : MonoBehaviour
             // unlocked, the list is empty, Range(0, 0) returns 0, and the indexing throws.
             if((GlobalData.OpenedPlayer[i] == 1) && (i!=16)) PlayersRandom.Add(i);
         }
-                int RandomPlayer = Random.Range(0, PlayersRandom.Count);
-                currentPlayer = PlayersRandom[RandomPlayer];
-                Debug.Log(RandomPlayer);
+                int RandomIndex = Random.Range(0, PlayersRandom.Count);
+                currentPlayer = PlayersRandom[RandomIndex];
+                Debug.Log(RandomIndex);
    }
 
     #region CoroutineSwitch

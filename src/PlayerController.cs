@@ -463,11 +463,11 @@ public class PlayerController : MonoBehaviour
             {
                 cam.position = Vector2.Lerp(cam.position, LeftPlatform.transform.position, Time.deltaTime * 10);
             }
-            float a = Vector2.Distance(LeftPlatform.transform.position, point);
-            float b = Vector2.Distance(MyTransform.position, point);
+            float arcWidth = Vector2.Distance(LeftPlatform.transform.position, point);
+            float distanceToPoint = Vector2.Distance(MyTransform.position, point);
             // Exact float equality works here because MoveTowards returns the target itself once
             // it is within one step.
-            if(b == 0 && CountPath == 0)
+            if(distanceToPoint == 0 && CountPath == 0)
             {
                 CountPath++;
             }
@@ -477,7 +477,7 @@ public class PlayerController : MonoBehaviour
             }
             if (CountPath > 0)
             {
-                MyTransform.RotateAround(new Vector2(LeftPlatform.transform.position.x + (a / 2), LeftPlatform.transform.position.y), new Vector3(0, 0, 1), Time.deltaTime * 1600f);
+                MyTransform.RotateAround(new Vector2(LeftPlatform.transform.position.x + (arcWidth / 2), LeftPlatform.transform.position.y), new Vector3(0, 0, 1), Time.deltaTime * 1600f);
                 // Resets the rotation that RotateAround applies, so only the position follows the
                 // arc and the sprite stays upright.
                 MyTransform.rotation = Quaternion.identity;
@@ -537,19 +537,19 @@ public class PlayerController : MonoBehaviour
                 }
             }
         }
-        // Mirror of the left hop. The orbit centre is c/2 left of the right platform, and the
-        // rotation runs the other way.
+        // Mirror of the left hop. The orbit centre is arcWidth/2 left of the right platform, and
+        // the rotation runs the other way.
         if (MoveR)
         {
-            float c = Vector2.Distance(RightPlatform.transform.position, point);
-            float s = Vector2.Distance(MyTransform.position, point);
+            float arcWidth = Vector2.Distance(RightPlatform.transform.position, point);
+            float distanceToPoint = Vector2.Distance(MyTransform.position, point);
             musicManager.StartMusic = true;
             InvisiblePlayer = true;
             if (MyTransform.position.y > 0)
             {
                 cam.position = Vector2.Lerp(cam.position, RightPlatform.transform.position, Time.deltaTime * 10);
             }
-            if (s == 0 && CountPath == 0)
+            if (distanceToPoint == 0 && CountPath == 0)
             {
                 CountPath++;
             }
@@ -559,7 +559,7 @@ public class PlayerController : MonoBehaviour
             }
             if (CountPath > 0)
             {
-                MyTransform.RotateAround(new Vector2(RightPlatform.transform.position.x - (c / 2), RightPlatform.transform.position.y),
+                MyTransform.RotateAround(new Vector2(RightPlatform.transform.position.x - (arcWidth / 2), RightPlatform.transform.position.y),
                     new Vector3(0, 0, 1), -Time.deltaTime * 1600);
                 MyTransform.rotation = Quaternion.identity;
                 TimerEndMove -= Time.deltaTime;
