@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test per job of shared/jobs.md, driven through the typed commands of the start.</summary>
+/// <summary>One test per job the game does, driven through the typed commands of the start.</summary>
 public class JobTests : GameTest
 {
     static PlayerController Pc => Find<PlayerController>();
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job01_MenuStartLoadsSavedData()
+    public void MenuStartLoadsSavedData()
     {
         PlayerPrefs.SetInt("Coin", 300);
         PlayerPrefs.SetInt("BestRecord", 42);
@@ -94,7 +94,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_CarouselWrapsThroughRandomCube()
+    public void CarouselWrapsThroughRandomCube()
     {
         MainManager main = Find<MainManager>();
         Do("click MainManager.ArrowManager Left");
@@ -113,7 +113,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_PlayLoadsSelectedCharacter()
+    public void PlayLoadsSelectedCharacter()
     {
         GlobalData.OpenedPlayer[2] = 1;
         Assert.Contains("[Main]", Do("click MainManager.ArrowManager Right", "click MainManager.Buttons Play", "wait 2"));
@@ -126,7 +126,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_CrossPromotionIconsLoadAndOpen()
+    public void CrossPromotionIconsLoadAndOpen()
     {
         Do("wait 0.2");
         Assert.Equal(100, Get<Image>("sprite0").sprite.texture.width);
@@ -135,13 +135,13 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_PushRegistersAppId()
+    public void PushRegistersAppId()
     {
         Assert.Contains("push: registered onesignal-app-id-placeholder", Logged(() => Do("wait 0.1")));
     }
 
     [Fact]
-    public void Job06_LevelSetUpFollowsNumberLevel()
+    public void LevelSetUpFollowsNumberLevel()
     {
         Play(14);
         Assert.Equal("BG-19", Get<Image>("BG").sprite.name);
@@ -151,7 +151,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_GeneratorBuildsAndSlidesRows()
+    public void GeneratorBuildsAndSlidesRows()
     {
         GlobalData.BestRecord = 5;
         Play();
@@ -178,7 +178,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_HopsToNearerPlatformKeysSwappedOnLevel14()
+    public void HopsToNearerPlatformKeysSwappedOnLevel14()
     {
         Play(14);
         Assert.Contains("MissionText: Jump 100 platforms", Do("wait 0.1"));
@@ -196,7 +196,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_PlatformsAndPickups()
+    public void PlatformsAndPickups()
     {
         Play();
         Hop("RightArrow", p => Pickup(p).Coin = true);
@@ -220,7 +220,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_HealthDrainsAndEndsTheRun()
+    public void HealthDrainsAndEndsTheRun()
     {
         Play();
         Hop("RightArrow", Plain);
@@ -238,7 +238,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_ObstacleDropsAndHurts()
+    public void ObstacleDropsAndHurts()
     {
         Play(13);
         for (int i = 0; i < 200 && GameObject.Find("Obstracle(Clone)") == null; i++)
@@ -259,7 +259,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_ScoreRecordAndLoadingScreen()
+    public void ScoreRecordAndLoadingScreen()
     {
         GlobalData.IsRealFirstCloud = 1;
         Do("click MainManager.Buttons Play", "wait 1.3");
@@ -279,7 +279,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_MissionCountsCompletesAndCoolsDown()
+    public void MissionCountsCompletesAndCoolsDown()
     {
         PlayerPrefs.SetInt("NumberPlatform", 99);
         Play();
@@ -297,7 +297,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_GameOverScreenAdsAndRewardedVideo()
+    public void GameOverScreenAdsAndRewardedVideo()
     {
         GlobalData.IsRealFirstCloud = 1; // the cloud tutorial was seen: Restart is not locked
         Play();
@@ -319,7 +319,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_EggUnlocksACharacter()
+    public void EggUnlocksACharacter()
     {
         GlobalData.Coin = 200;
         Play();
@@ -339,7 +339,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_NoEggCounterOnTheFirstScreenWhenEveryCharacterIsOpen()
+    public void NoEggCounterOnTheFirstScreenWhenEveryCharacterIsOpen()
     {
         GlobalData.Coin = 200;
         for (int i = 0; i < 15; i++)
@@ -352,7 +352,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_BonusLevelAfterMission()
+    public void BonusLevelAfterMission()
     {
         PlayerPrefs.SetInt("NumberPlatform", 99);
         Play();
@@ -369,7 +369,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_FreeCloudTickets()
+    public void FreeCloudTickets()
     {
         Play();
         Assert.Equal((1, 1), (GlobalData.PinataTickets, PlayerPrefs.GetInt("IsFirstOpen")));
@@ -391,7 +391,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_MusicFadesAndSurvivesReloads()
+    public void MusicFadesAndSurvivesReloads()
     {
         Play();
         MusicManager music = Find<MusicManager>();
@@ -414,7 +414,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_AnalyticsLogsLoadsAndQuit()
+    public void AnalyticsLogsLoadsAndQuit()
     {
         GlobalData.IsRealFirstCloud = 1;
         string log = Logged(() => Play());
@@ -436,7 +436,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_KeyDDeletesSavedData()
+    public void KeyDDeletesSavedData()
     {
         Play();
         Die();
