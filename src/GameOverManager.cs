@@ -122,9 +122,6 @@ public class GameOverManager : MonoBehaviour {
         // Init must run before the first Update, because SunShineNewCharaters is only assigned
         // there.
         SunShineNewCharaters.Rotate ( 0, 0, 1);
-        // True once indices 0 to 14 are all unlocked; Init reads this value to hide the unlock
-        // counter.
-        GlobalData.FullOpenedPlayer = LockedPlayers.Count == 0;
     }
 
     void CheckAds ()
@@ -287,6 +284,8 @@ public class GameOverManager : MonoBehaviour {
                 LockedPlayers.Add (i);
             }
         }
+        // True once indices 0 to 14 are all unlocked; Init reads this value to hide the unlock
+        // counter.
         GlobalData.FullOpenedPlayer = LockedPlayers.Count == 0;
     }
 
